@@ -1,0 +1,23 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+
+namespace Photon.Chat.Demo
+{
+	public class ChannelSelector : MonoBehaviour, IPointerClickHandler
+	{
+		public string Channel;
+
+		public void SetChannel(string channel)
+		{
+			this.Channel = channel;
+			this.GetComponentInChildren<Text>().text = this.Channel;
+		}
+
+		public void OnPointerClick(PointerEventData eventData)
+		{
+			// The scene is searched on every click, so an active ChatGui must exist there.
+			FindObjectOfType<ChatGui>().ShowChannel(this.Channel);
+		}
+	}
+}
