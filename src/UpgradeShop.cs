@@ -8,10 +8,10 @@ using UnityEngine.UI;
 public class UpgradeShop : MonoBehaviour
 {
     //booster amounts
-    public static float SpeedBoostUpgrade; //three variable code is to create a geometric sequence
-    public static float RegrowAmpUpgrade;
-    public static float FortificationUpgrade;
-    public static float SpeedUpgradeAmount;
+    public static float SpeedBoostUpgrade = 0.4f; //three variable code is to create a geometric sequence
+    public static float RegrowAmpUpgrade = 1f;
+    public static float FortificationUpgrade = 1f;
+    public static float SpeedUpgradeAmount = 1f;
 
     public static float dollars = 0;
     //cost variables
