@@ -6,6 +6,8 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using Photon.Chat;
+using Photon.Chat.Demo;
 using Photon.Pun;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -97,23 +99,36 @@ public static class Program
                 {
                     Console.WriteLine(gameObject.name + ": " + gameObject.GetComponent<Text>().text.Replace("\n", "\\n"));
                 }
+                // What a chat client would connect with, from the server settings.
+                ChatAppSettings chat = PhotonNetwork.PhotonServerSettings.AppSettings.GetChatSettings();
+                Console.WriteLine("chat settings: " + string.Join(" ", typeof(ChatAppSettings).GetFields().Select(f => f.Name + "=" + f.GetValue(chat))));
                 return null;
             default:
                 return "unknown command " + words[0];
         }
     }
 
-    /// <summary>Edits a public static field, or a path of fields and properties from one, as the Inspector would.</summary>
+    /// <summary>
+    /// Edits a public static field, or a path of fields and properties from one or from a
+    /// component (OBJECT.COMPONENT.FIELD), as the Inspector would.
+    /// </summary>
     private static string Set(string[] path, string value)
     {
         Type type = new[] { typeof(PlayerHealth).Assembly, typeof(PhotonView).Assembly }
             .SelectMany(a => a.GetTypes()).FirstOrDefault(t => t.Name == path[0]);
+        object owner = null;
+        int first = 1;
+        if (type == null && path.Length > 2)
+        {
+            owner = GameObject.Find(path[0])?.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == path[1]);
+            type = owner?.GetType();
+            first = 2;
+        }
         if (type == null)
         {
-            return "no class " + path[0];
+            return "no class or component " + string.Join(".", path.Take(2));
         }
-        object owner = null;
-        for (int i = 1; i < path.Length; i++)
+        for (int i = first; i < path.Length; i++)
         {
             FieldInfo field = type.GetField(path[i]);
             PropertyInfo property = type.GetProperty(path[i]);
@@ -127,7 +142,7 @@ public static class Program
                 owner = field != null ? field.GetValue(owner) : property.GetValue(owner);
                 continue;
             }
-            object converted = Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+            object converted = type.IsEnum ? Enum.Parse(type, value) : Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
             if (field != null)
             {
                 field.SetValue(owner, converted);
@@ -152,7 +167,7 @@ public static class Program
         string rpcs = string.Join(" ", view.Sent.Skip(rpcsShown).Select(r => r.methodName + "(" + string.Join(",", r.parameters) + ")"));
         string status = $"t={Time.time:F2} pos={player.transform.position} speed={PlayerMove.playerSpeed:F2}"
             + $" Health={PlayerHealth.Health} MOABHealth={PlayerHealth.MOABHealth} FortificationHealth={PlayerHealth.FortificationHealth}"
-            + $" lives={PlayerHealth.PlayerLives} regrow={PlayerHealth.RegrowRatePerSec:F2} dollars={UpgradeShop.dollars} slowed={PlayerMove.slowingReason}"
+            + $" lives={PlayerHealth.PlayerLives} regrow={PlayerHealth.RegrowRatePerSec:F2} dollars={UpgradeShop.dollars:0.##} slowed={PlayerMove.slowingReason}"
             + $" material={health.bloon.GetComponent<MeshRenderer>().material} shows={shows}"
             + $" overlay={Active(health.GlueOverlay, health.HeartGlueOverlay)}"
             + $" shield={Active(health.NormalBloonFortification, health.HeartBloonFortification, health.MOABFortification, health.BFBFortification, health.ZOMGFortification)}"
