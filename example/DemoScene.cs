@@ -50,6 +50,7 @@ public static class DemoScene
             Make(text, shop.transform, typeof(Text));
         }
         Make("Menu", null, typeof(SingleOrMultiSelect));
+        Make("RoundController", null, typeof(RoundController));
 
         GameObject chat = Make("ChatPanel", null, typeof(ChatGui), typeof(ChatAppIdCheckerUI));
         chat.GetComponent<ChatGui>().CurrentChannelText = Make("CurrentChannelText", chat.transform, typeof(Text)).GetComponent<Text>();
