@@ -23,23 +23,11 @@ public static class DemoScene
         Make("Pop Sound", null, typeof(AudioSource));
         Make("Button Press", null, typeof(AudioSource));
 
-        // The Inspector's fields: each material is a blank placeholder named after its field.
         PlayerHealth health = player.GetComponent<PlayerHealth>();
         health.balloonPop = Make("BalloonPop", null, typeof(ParticleSystem), typeof(ParticleSystemRenderer));
         health.GlueOverlay = Make("glueBloonOverlay");
         health.HeartGlueOverlay = Make("glueHeartBloonOverlay");
-        foreach (FieldInfo field in typeof(PlayerHealth).GetFields())
-        {
-            if (field.FieldType == typeof(Material))
-            {
-                field.SetValue(health, new Material(field.Name));
-            }
-            else if (field.FieldType == typeof(GameObject) && field.GetValue(health) == null)
-            {
-                field.SetValue(health, Make(field.Name, player.transform, typeof(MeshRenderer)));
-            }
-        }
-        health.bloon.AddComponent<CapsuleCollider>();
+        FillInspector(health);
 
         GameObject shop = Make("Shop", null, typeof(UpgradeShop));
         foreach (string text in new[] { "SpeedStatDescription", "HealthStatDescription", "RegrowStatDescription", "MOABStatDescription",
@@ -62,6 +50,38 @@ public static class DemoScene
 
         Engine.Frame(FrameTime);
         return player;
+    }
+
+    /// <summary>
+    /// Adds another player's copy, as PUN does when that player joins the room; its scripts wake
+    /// on the next frame, and its Awake finds its own overlays while the Player's are hidden.
+    /// </summary>
+    public static GameObject Join()
+    {
+        GameObject copy = Make("Player(Clone)", null, typeof(CharacterController), typeof(PlayerHealth), typeof(BloonAbilityController), typeof(PhotonView));
+        copy.GetComponent<PhotonView>().IsMine = false;
+        PlayerHealth health = copy.GetComponent<PlayerHealth>();
+        health.GlueOverlay = Make("glueBloonOverlay", copy.transform);
+        health.HeartGlueOverlay = Make("glueHeartBloonOverlay", copy.transform);
+        FillInspector(health);
+        return copy;
+    }
+
+    /// <summary>The Inspector's fields: each material is a blank placeholder named after its field.</summary>
+    private static void FillInspector(PlayerHealth health)
+    {
+        foreach (FieldInfo field in typeof(PlayerHealth).GetFields())
+        {
+            if (field.FieldType == typeof(Material))
+            {
+                field.SetValue(health, new Material(field.Name));
+            }
+            else if (field.FieldType == typeof(GameObject) && field.GetValue(health) == null)
+            {
+                field.SetValue(health, Make(field.Name, health.transform, typeof(MeshRenderer)));
+            }
+        }
+        health.bloon.AddComponent<CapsuleCollider>();
     }
 
     /// <summary>Runs frames at 50 a second for that long.</summary>

@@ -91,8 +91,12 @@ public static class Program
                 return null;
             case "set":
                 return Set(words[1].Split('.'), words[2]);
+            case "join":
+                DemoScene.Join();
+                return null;
             case "rpc":
-                player.GetComponent<PhotonView>().Receive(words[1], words.Skip(2).ToArray<object>());
+                // It arrives at the sender's copy once one has joined.
+                (GameObject.Find("Player(Clone)") ?? player).GetComponent<PhotonView>().Receive(words[1], words.Skip(2).ToArray<object>());
                 return null;
             case "show":
                 foreach (GameObject gameObject in Engine.Objects.Where(o => o.GetComponent<Text>() != null))
@@ -158,9 +162,7 @@ public static class Program
     private static string Status(GameObject player)
     {
         PlayerHealth health = player.GetComponent<PlayerHealth>();
-        string shows = string.Join("+", new[] { health.bloon, health.heartBloon }.Where(o => o.GetComponent<MeshRenderer>().enabled)
-            .Concat(new[] { health.moab, health.bfb, health.zomg }.Where(o => o.activeSelf))
-            .Select(o => o.name + "(" + o.GetComponent<MeshRenderer>().material + ")"));
+        GameObject copy = GameObject.Find("Player(Clone)");
         ParticleSystem pop = health.balloonPop.GetComponent<ParticleSystem>();
         AudioSource sound = GameObject.Find("Pop Sound").GetComponent<AudioSource>();
         PhotonView view = player.GetComponent<PhotonView>();
@@ -168,14 +170,22 @@ public static class Program
         string status = $"t={Time.time:F2} pos={player.transform.position} speed={PlayerMove.playerSpeed:F2}"
             + $" Health={PlayerHealth.Health} MOABHealth={PlayerHealth.MOABHealth} FortificationHealth={PlayerHealth.FortificationHealth}"
             + $" lives={PlayerHealth.PlayerLives} regrow={PlayerHealth.RegrowRatePerSec:F2} dollars={UpgradeShop.dollars:0.##} slowed={PlayerMove.slowingReason}"
-            + $" material={health.bloon.GetComponent<MeshRenderer>().material} shows={shows}"
+            + $" material={health.bloon.GetComponent<MeshRenderer>().material} shows={Shows(health)}"
             + $" overlay={Active(health.GlueOverlay, health.HeartGlueOverlay)}"
             + $" shield={Active(health.NormalBloonFortification, health.HeartBloonFortification, health.MOABFortification, health.BFBFortification, health.ZOMGFortification)}"
-            + $" pop={pop.isPlaying} sound={sound.isPlaying} finished={RoundController.GameFinished}({RoundController.reasonForEnd}) sent=[{rpcs}]";
+            + $" pop={pop.isPlaying} sound={sound.isPlaying} finished={RoundController.GameFinished}({RoundController.reasonForEnd}) sent=[{rpcs}]"
+            + (copy == null ? "" : $" copy shows={Shows(copy.GetComponent<PlayerHealth>())}");
         pop.Stop();
         sound.Stop();
         rpcsShown = view.Sent.Count;
         return status;
+    }
+
+    private static string Shows(PlayerHealth health)
+    {
+        return string.Join("+", new[] { health.bloon, health.heartBloon }.Where(o => o.GetComponent<MeshRenderer>().enabled)
+            .Concat(new[] { health.moab, health.bfb, health.zomg }.Where(o => o.activeSelf))
+            .Select(o => o.name + "(" + o.GetComponent<MeshRenderer>().material + ")"));
     }
 
     private static string Active(params GameObject[] objects)

@@ -44,6 +44,14 @@ public class PlayerHealth : MonoBehaviour
     private float regrowRateLastFrame = -1f;
     private int fortificationHealthLastFrame = -1;
     public bool isPlayerGluedLastFrame = false;
+    /// <summary>
+    /// A remote copy keeps the values its owner last sent here, apart from the statics, which
+    /// belong to this client's own player.
+    /// </summary>
+    private int sentHealth;
+    private int sentMOABHealth;
+    private float sentRegrowRate;
+    private int sentFortificationHealth;
     public static float RegrowRatePerSec = 0f;
     public GameObject HeartGlueOverlay;
     public GameObject GlueOverlay;
@@ -108,7 +116,7 @@ public class PlayerHealth : MonoBehaviour
     {
         // Only the owning client, or single player, simulates damage and regrowth. Remote copies
         // take their values from the RPCs and only refresh the look at the end.
-        if (SingleOrMultiSelect.SingleOrMulti == "Singleplayer" || GameObject.Find("Player").GetComponent<PhotonView>().IsMine)
+        if (SingleOrMultiSelect.SingleOrMulti == "Singleplayer" || GetComponent<PhotonView>().IsMine)
         {
             CheckIsPlayerGlued();
             // Lives are checked before this frame's damage and CheckDeath, so a death this frame
@@ -177,8 +185,8 @@ public class PlayerHealth : MonoBehaviour
             // Death is handled before the change check, so a lethal hit is broadcast as the
             // respawned values, not as zero health.
             CheckDeath();
-            // Sends one RPC per frame in which any synced value changed. LateUpdate records the
-            // baselines after this comparison.
+            // Sends one RPC per frame in which any synced value changed. The baselines are
+            // recorded right after this comparison.
             if(HealthLastFrame != Health || MOABHealthLastFrame != MOABHealth || regrowRateLastFrame != RegrowRatePerSec || fortificationHealthLastFrame != FortificationHealth)
             {
                 if (SingleOrMultiSelect.SingleOrMulti == "Multiplayer")
@@ -193,18 +201,19 @@ public class PlayerHealth : MonoBehaviour
                     GetComponent<PhotonView>().RPC("BroadcastGlueChange", RpcTarget.Others, isPlayerGlued);
                 }
             }
+            RecordLastFrame();
         }
-        // Runs on every client, owner or not, so remote copies update their look from the synced
-        // statics.
+        // Runs on every client, owner or not, so remote copies update their look from the values
+        // their owner sent.
         SetHealthAppearance();
 
     }
 
     /// <summary>
-    /// Baselines are taken in LateUpdate so that changes made by other scripts during Update are
-    /// also caught on the next comparison.
+    /// Baselines are taken right after the comparison, so that changes made by other scripts later
+    /// in the frame are also caught on the next comparison.
     /// </summary>
-    void LateUpdate()
+    void RecordLastFrame()
     {
         HealthLastFrame = Health;
         MOABHealthLastFrame = MOABHealth;
@@ -218,14 +227,14 @@ public class PlayerHealth : MonoBehaviour
     {
         // Plays the pop effect on remote copies only when health actually fell, not on regrowth or
         // respawn.
-        if (newHealth < Health)
+        if (newHealth < sentHealth)
         {
             balloonPop.GetComponent<ParticleSystem>().Play();
         }
-        Health = newHealth;
-        MOABHealth = newMOABHealth;
-        RegrowRatePerSec = newRegrowRate;
-        FortificationHealth = fortifiedHealth;
+        sentHealth = newHealth;
+        sentMOABHealth = newMOABHealth;
+        sentRegrowRate = newRegrowRate;
+        sentFortificationHealth = fortifiedHealth;
     }
     [PunRPC]
     void BroadcastGlueChange(bool newIsPlayerGlued)
@@ -249,6 +258,12 @@ public class PlayerHealth : MonoBehaviour
     /// </summary>
     void SetHealthAppearance()
     {
+        // These locals hide the statics of the same names, so a remote copy shows what its owner
+        // sent.
+        int Health = IsRemoteCopy() ? sentHealth : PlayerHealth.Health;
+        int MOABHealth = IsRemoteCopy() ? sentMOABHealth : PlayerHealth.MOABHealth;
+        float RegrowRatePerSec = IsRemoteCopy() ? sentRegrowRate : PlayerHealth.RegrowRatePerSec;
+        int FortificationHealth = IsRemoteCopy() ? sentFortificationHealth : PlayerHealth.FortificationHealth;
         ApplyGlueOverlay();
         switch (Health)
         {
@@ -632,7 +647,7 @@ public class PlayerHealth : MonoBehaviour
     {
         if(isPlayerGlued)
         {
-            if(RegrowRatePerSec > 0)
+            if((IsRemoteCopy() ? sentRegrowRate : RegrowRatePerSec) > 0)
             {
                 HeartGlueOverlay.SetActive(true);
             }
@@ -647,5 +662,13 @@ public class PlayerHealth : MonoBehaviour
             HeartGlueOverlay.SetActive(false);
             isPlayerGlued = false;
         }
+    }
+
+    /// <summary>
+    /// True for another player's copy on this client, which shows that player's sent values.
+    /// </summary>
+    bool IsRemoteCopy()
+    {
+        return SingleOrMultiSelect.SingleOrMulti != "Singleplayer" && !GetComponent<PhotonView>().IsMine;
     }
 }

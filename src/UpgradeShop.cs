@@ -92,7 +92,7 @@ public class UpgradeShop : MonoBehaviour
         SpeedStatButtonText.GetComponent<Text>().text = Mathf.RoundToInt(SpeedUpgradeCost).ToString() + "$";
         HealthStatButtonText.GetComponent<Text>().text = Mathf.RoundToInt(HealthUpgradeCost).ToString() + "$";
         RegrowStatButtonText.GetComponent<Text>().text = Mathf.RoundToInt(RegrowUpgradeCost).ToString() + "$";
-        MOABHealthStatButtonText.GetComponent<Text>().text = Mathf.RoundToInt(MOABHealthUpgradeCost).ToString() + "$";
+        MOABHealthStatButtonText.GetComponent<Text>().text = MOABHealthUpgradeCost.ToString("F0") + "$";
 
         if (BloonAbilityController.speedBoostPurchased)
         {
@@ -127,7 +127,7 @@ public class UpgradeShop : MonoBehaviour
         SpeedBoostButtonText.GetComponent<Text>().text = Mathf.RoundToInt(SuperSpeedConsumableCost).ToString() + "$";
         FortificationButtonText.GetComponent<Text>().text = Mathf.RoundToInt(FortificationConsumableCost).ToString() + "$";
         RegrowAmpButtonText.GetComponent<Text>().text = Mathf.RoundToInt(RegrowAmpConsumableCost).ToString() + "$";
-        EMPButtonText.GetComponent<Text>().text = Mathf.RoundToInt(EMPConsumableCost).ToString() + "$";
+        EMPButtonText.GetComponent<Text>().text = EMPConsumableCost.ToString("F0") + "$";
     }
 
     public void UpgradeHealth()

@@ -34,30 +34,44 @@ public class MultiplayerTests : SceneTest
         Assert.Equal(60f, MultiplayerRoundController.bloonTimeRemaining);
         Assert.Equal(new object[] { 0 }, Assert.Single(view.Sent, r => r.methodName == "BroadcastDeath").parameters);
         Assert.Equal(new object[] { 2, 0, 0f, 0 }, view.Sent.Last(r => r.methodName == "BroadcastHealthChange").parameters);
+
+        // The shield is filled by a script whose Update runs after PlayerHealth's.
+        UpgradeShop.dollars = UpgradeShop.FortificationConsumableCost;
+        GameObject.Find("Shop").GetComponent<UpgradeShop>().BuyFortificationConsumable();
+        Press("Fortification");
+        Wait(0.02f);
+        Assert.Equal(new object[] { 2, 0, 0f, 4 }, view.Sent.Last(r => r.methodName == "BroadcastHealthChange").parameters);
     }
 
     [Fact]
-    public void UpdatesFromTheOthersSetTheSyncedValues()
+    public void UpdatesFromTheOthersSetTheirCopysValuesAndLeaveThePlayersOwn()
     {
         GameObject.Find("Menu").GetComponent<SingleOrMultiSelect>().SelectMultiplayer();
-        view.IsMine = false;
+        PlayerHealth copy = DemoScene.Join().GetComponent<PlayerHealth>();
+        PhotonView copyView = copy.GetComponent<PhotonView>();
+        Wait(0.02f);
         ParticleSystem pop = health.balloonPop.GetComponent<ParticleSystem>();
-        view.Receive("BroadcastHealthChange", 1, 50, 0.5f, 3);
-        Assert.Equal((1, 50, 0.5f, 3), (PlayerHealth.Health, PlayerHealth.MOABHealth, PlayerHealth.RegrowRatePerSec, PlayerHealth.FortificationHealth));
+        copyView.Receive("BroadcastHealthChange", 3, 0, 0f, 0);
+        copyView.Receive("BroadcastHealthChange", 1, 150, 0.5f, 3);
         Assert.True(pop.isPlaying);
         pop.Stop();
-        view.Receive("BroadcastHealthChange", 2, 50, 0.5f, 3);
-        view.Receive("BroadcastHealthChange", 2, 50, 0.5f, 3);
+        copyView.Receive("BroadcastHealthChange", 2, 150, 0.5f, 3);
+        copyView.Receive("BroadcastHealthChange", 2, 150, 0.5f, 3);
         Assert.False(pop.isPlaying);
 
-        view.Receive("BroadcastGlueChange", true);
+        copyView.Receive("BroadcastGlueChange", true);
         Wait(0.02f);
-        Assert.True(health.HeartGlueOverlay.activeSelf);
+        Assert.Equal((2, 0, 0f, 0), (PlayerHealth.Health, PlayerHealth.MOABHealth, PlayerHealth.RegrowRatePerSec, PlayerHealth.FortificationHealth));
+        Assert.Equal("BlueBloonMat", MaterialOf(health.bloon));
+        Assert.Equal("bfbDmg3mat", MaterialOf(copy.bfb));
+        Assert.True(copy.bfb.activeSelf && copy.BFBFortification.activeSelf && copy.HeartGlueOverlay.activeSelf);
+        Assert.False(health.bfb.activeSelf || health.HeartGlueOverlay.activeSelf);
         Assert.Empty(view.Sent);
+        Assert.Empty(copyView.Sent);
 
         MultiplayerRoundController.MultiplayerRoundCounter = 3;
         MultiplayerRoundController.bloonTimeRemaining = 5;
-        view.Receive("BroadcastDeath", 4);
+        copyView.Receive("BroadcastDeath", 4);
         Assert.Equal(150f, UpgradeShop.dollars);
         Assert.Equal(60f, MultiplayerRoundController.bloonTimeRemaining);
         Assert.Equal(4, PlayerHealth.PlayerLives);

@@ -18,9 +18,9 @@ public class ShopTests : SceneTest
         string[] readouts = { "SpeedStatDescription", "HealthStatDescription", "RegrowStatDescription", "MOABStatDescription",
             "SpeedButtonPriceText", "HealthButtonPriceText", "RegrowButtonPriceText", "MOABButtonPriceText",
             "SpeedBoostQuantity", "FortificationQuantity", "RegrowAmpQuantity", "EMPQuantity",
-            "SuperSpeedUpgradeButtonText", "FortificationUpgradeButtonText", "RegrowAmpUpgradeButtonText" };
+            "SuperSpeedUpgradeButtonText", "FortificationUpgradeButtonText", "RegrowAmpUpgradeButtonText", "EMPUpgradeButtonText" };
         Assert.Equal(new[] { "6.00", "2", "1.50 Per Sec", "0", "0$", "0$", "1000$", "9999999$", "Not Purchased", "Not Purchased", "Not Purchased", "",
-            "100000000$", "999999$", "0$" }, readouts.Select(Text));
+            "100000000$", "999999$", "0$", "10000000000$" }, readouts.Select(Text));
     }
 
     [Fact]
