@@ -5,7 +5,8 @@ using ExitGames.Client.Photon;
 
 /// <summary>
 /// Drives the local balloon's health, shielding, acid damage, regrowth and lives, and mirrors them
-/// to other players. Most state is static, so only one instance should run per scene.
+/// to other players. Most state is static, so only one player's own instance should run per scene;
+/// other players' copies keep the values sent to them.
 /// </summary>
 public class PlayerHealth : MonoBehaviour
 {
