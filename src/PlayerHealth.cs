@@ -93,8 +93,7 @@ public class PlayerHealth : MonoBehaviour
 
     public float lastRegrown;
     /// <summary>
-    /// This field is never read in the shown code. Health syncs through RPCs, not player
-    /// properties.
+    /// This field is never read. Health syncs through RPCs, not player properties.
     /// </summary>
     ExitGames.Client.Photon.Hashtable playerHealthProperties = new ExitGames.Client.Photon.Hashtable();
 
