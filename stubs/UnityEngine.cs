@@ -218,7 +218,7 @@ namespace UnityEngine
     /// <summary>
     /// Stand-in only: the scene and the frame loop that the engine runs. As on a scene load, every
     /// Awake runs before any Start, and Start before a component's first Update; then each frame
-    /// every Update and then every LateUpdate on active objects and enabled behaviours.
+    /// every Update on active objects and enabled behaviours.
     /// </summary>
     public static class Engine
     {
@@ -244,7 +244,6 @@ namespace UnityEngine
             Each(c => awoken.Add(c), "Awake", false);
             Each(c => started.Add(c), "Start", true);
             Each(c => true, "Update", true);
-            Each(c => true, "LateUpdate", true);
         }
 
         private static void Each(Func<Component, bool> firstTime, string message, bool enabledOnly)
