@@ -246,8 +246,8 @@ public class PlayerHealth : MonoBehaviour
     {
         UpgradeShop.dollars += MultiplayerRoundController.MultiplayerRoundCounter * 50;
         MultiplayerRoundController.bloonTimeRemaining = MultiplayerRoundController.bloonTimePerRound;
-        // This writes the static PlayerLives, which every client shares, from the dying player's
-        // count.
+        // This writes the static PlayerLives, which belongs to this client's own player, from the
+        // dying player's count.
         PlayerLives = livesLeft;
     }
 
